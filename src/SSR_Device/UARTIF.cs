@@ -63,7 +63,7 @@ namespace SSR_Device
                 byte[] ReceiveBuffer = new byte[1];
                 int numberofdatabytes = 0;
                 byte CMDByte = 0;
-                byte indexptr = 1;
+                int indexptr = 1;
                 int delay = 1; // 1ms delay for looking for new data
 
                 // Cancellation Token
