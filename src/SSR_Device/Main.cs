@@ -146,6 +146,156 @@ namespace SSR_Device
             Recorder.Show();
         }
 
+        private void btn_toggle_led_Click(object sender, EventArgs e)
+        {
+            XMCDevice.ToggleLED();
+        }
+
+        private void btn_send_string_Click(object sender, EventArgs e)
+        {
+            XMCDevice.SendData(tb_send_string.Text);
+        }
+
+        private void btn_ssr_on_Click(object sender, EventArgs e)
+        {
+            XMCDevice.SSR_ON();
+        }
+
+        private void btn_ssr_off_Click(object sender, EventArgs e)
+        {
+            XMCDevice.SSR_OFF();
+        }
+
+        private void btn_ssr_reset_errors_Click(object sender, EventArgs e)
+        {
+            XMCDevice.SSR_ResetErrors();
+        }
+
+        private void btn_efuse_on_Click(object sender, EventArgs e)
+        {
+            XMCDevice.eFuse_ON();
+        }
+
+        private void btn_efuse_off_Click(object sender, EventArgs e)
+        {
+            XMCDevice.eFuse_OFF();
+        }
+
+        private void btn_efuse_off_clear_Click(object sender, EventArgs e)
+        {
+            XMCDevice.eFuse_OFFandCLR();
+        }
+
+        private void btn_efuse_reset_errors_Click(object sender, EventArgs e)
+        {
+            XMCDevice.eFuse_ResetErrors();
+        }
+
+        private void btn_periodic_switching_Click(object sender, EventArgs e)
+        {
+            XMCDevice.SSR_PeriodicSwitching((byte)(cb_periodic_enable.Checked ? 1 : 0), (byte)num_periodic_count.Value, (UInt16)num_periodic_ontime.Value, (UInt16)num_periodic_offtime.Value);
+        }
+
+        private void btn_update_settings_Click(object sender, EventArgs e)
+        {
+            XMCDevice.SSR_UpdateSettings(cb_zc_switch.Checked, cb_zv_switch.Checked, cb_fwd_cut.Checked, cb_rev_cut.Checked);
+        }
+
+        private void btn_save_config_Click(object sender, EventArgs e)
+        {
+            XMCDevice.SSR_SaveConfigToEEPROM();
+        }
+
+        private void btn_ocd_duty_Click(object sender, EventArgs e)
+        {
+            XMCDevice.SSR_OCD_threshold((UInt16)num_ocd_duty.Value);
+        }
+
+        private void btn_desat_thr_Click(object sender, EventArgs e)
+        {
+            XMCDevice.eFuse_DESAT_threshold((UInt16)num_desat_thr.Value);
+        }
+
+        private void btn_ocd_thr_Click(object sender, EventArgs e)
+        {
+            XMCDevice.eFuse_ocd_threshold((UInt16)num_ocd_thr.Value);
+        }
+
+        private void btn_soh_thr_Click(object sender, EventArgs e)
+        {
+            XMCDevice.eFuse_soh_threshold((UInt16)num_soh_thr.Value);
+        }
+
+        private void btn_overtemp_Click(object sender, EventArgs e)
+        {
+            XMCDevice.eFuse_ConfigOverTemp((UInt16)num_otw.Value, (UInt16)num_ots.Value);
+        }
+
+        private void btn_gdu_supply_Click(object sender, EventArgs e)
+        {
+            XMCDevice.eFuse_ConfigGDUSupply((byte)num_gdu_supply.Value);
+        }
+
+        private void btn_desat_comp_Click(object sender, EventArgs e)
+        {
+            XMCDevice.eFuse_ConfigDESATComp((byte)num_desat_comp.Value);
+        }
+
+        private void btn_short_pulse_Click(object sender, EventArgs e)
+        {
+            XMCDevice.eFuse_ShortPulse((UInt16)num_short_pulse.Value);
+        }
+
+        private void btn_single_pulse_Click(object sender, EventArgs e)
+        {
+            XMCDevice.eFuse_SinglePulse((UInt16)num_single_pulse.Value);
+        }
+
+        private void btn_fire_short_Click(object sender, EventArgs e)
+        {
+            XMCDevice.eFuse_FireShort();
+        }
+
+        private void btn_fire_pattern_Click(object sender, EventArgs e)
+        {
+            XMCDevice.eFuse_FirePattern();
+        }
+
+        private void btn_test_desat_Click(object sender, EventArgs e)
+        {
+            XMCDevice.eFuse_TestDESAT();
+        }
+
+        private void btn_test_ocd_Click(object sender, EventArgs e)
+        {
+            XMCDevice.eFuse_TestOCD();
+        }
+
+        private void btn_gate_leakage_Click(object sender, EventArgs e)
+        {
+            XMCDevice.eFuse_GateLeakafeTest();
+        }
+
+        private void btn_soh_test_Click(object sender, EventArgs e)
+        {
+            XMCDevice.eFuse_SwitchSOHTest();
+        }
+
+        private void btn_send_spi_Click(object sender, EventArgs e)
+        {
+            XMCDevice.eFuse_SendSPI();
+        }
+
+        private void btn_readout_start_Click(object sender, EventArgs e)
+        {
+            XMCDevice.eFuse_StartPeriodicReadout();
+        }
+
+        private void btn_readout_stop_Click(object sender, EventArgs e)
+        {
+            XMCDevice.eFuse_StopPeriodicReadout();
+        }
+
         #endregion
     }
 }

@@ -19,6 +19,8 @@ namespace SSR_Device
         private System.Windows.Forms.Label label3;
         private System.Windows.Forms.Button btn_recorder_SWtrigger;
         private System.Windows.Forms.Button btn_recorder_triggerStart;
+        private System.Windows.Forms.Button btn_recorder_trigger;
+        private System.Windows.Forms.Button btn_recorder_readout;
         private System.Windows.Forms.Label lbl_triggerstatus;
         private System.Windows.Forms.Timer TimerGetStatus;
         private System.Windows.Forms.ComboBox cb_trigger_select;
@@ -58,6 +60,8 @@ namespace SSR_Device
             this.label5 = new System.Windows.Forms.Label();
             this.btn_recorder_SWtrigger = new System.Windows.Forms.Button();
             this.btn_recorder_triggerStart = new System.Windows.Forms.Button();
+            this.btn_recorder_trigger = new System.Windows.Forms.Button();
+            this.btn_recorder_readout = new System.Windows.Forms.Button();
             this.cb_ch_sel2 = new System.Windows.Forms.ComboBox();
             this.cb_ch_sel1 = new System.Windows.Forms.ComboBox();
             this.tb_rec_time = new System.Windows.Forms.TextBox();
@@ -93,6 +97,8 @@ namespace SSR_Device
             this.splitContainer1.Panel2.Controls.Add(this.label5);
             this.splitContainer1.Panel2.Controls.Add(this.btn_recorder_SWtrigger);
             this.splitContainer1.Panel2.Controls.Add(this.btn_recorder_triggerStart);
+            this.splitContainer1.Panel2.Controls.Add(this.btn_recorder_trigger);
+            this.splitContainer1.Panel2.Controls.Add(this.btn_recorder_readout);
             this.splitContainer1.Panel2.Controls.Add(this.cb_ch_sel2);
             this.splitContainer1.Panel2.Controls.Add(this.cb_ch_sel1);
             this.splitContainer1.Panel2.Controls.Add(this.tb_rec_time);
@@ -177,6 +183,26 @@ namespace SSR_Device
             this.btn_recorder_triggerStart.Text = "Recorder Trigger Start";
             this.btn_recorder_triggerStart.UseVisualStyleBackColor = true;
             this.btn_recorder_triggerStart.Click += new System.EventHandler(this.btn_recorder_triggerStart_Click);
+            // 
+            // btn_recorder_trigger
+            // 
+            this.btn_recorder_trigger.Location = new System.Drawing.Point(29, 265);
+            this.btn_recorder_trigger.Name = "btn_recorder_trigger";
+            this.btn_recorder_trigger.Size = new System.Drawing.Size(110, 39);
+            this.btn_recorder_trigger.TabIndex = 101;
+            this.btn_recorder_trigger.Text = "Recorder Trigger";
+            this.btn_recorder_trigger.UseVisualStyleBackColor = true;
+            this.btn_recorder_trigger.Click += new System.EventHandler(this.btn_recorder_trigger_Click);
+            // 
+            // btn_recorder_readout
+            // 
+            this.btn_recorder_readout.Location = new System.Drawing.Point(145, 265);
+            this.btn_recorder_readout.Name = "btn_recorder_readout";
+            this.btn_recorder_readout.Size = new System.Drawing.Size(110, 39);
+            this.btn_recorder_readout.TabIndex = 102;
+            this.btn_recorder_readout.Text = "Readout";
+            this.btn_recorder_readout.UseVisualStyleBackColor = true;
+            this.btn_recorder_readout.Click += new System.EventHandler(this.btn_recorder_readout_Click);
             // 
             // cb_ch_sel2
             // 

@@ -151,9 +151,9 @@ namespace SSR_Device
 
         private void num_recorder_prescaler_ValueChanged(object sender, EventArgs e)
         {
-            // 128 ms per prescaler step; the 1 to 255 range gives 128 to 32640 ms and fits the
-            // byte casts.
-            tb_rec_time.Text = ((decimal)128 * num_recorder_prescaler.Value).ToString("0.#") + " ms";
+            // 102.4 ms per prescaler step (512 samples of 0.2 ms); the 1 to 255 range gives
+            // 102.4 to 26112 ms and fits the byte casts.
+            tb_rec_time.Text = ((decimal)102.4 * num_recorder_prescaler.Value).ToString("0.#") + " ms";
         }
 
         private void cb_ch_sel1_SelectedIndexChanged(object sender, EventArgs e)
