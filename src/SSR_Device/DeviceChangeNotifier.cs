@@ -6,7 +6,7 @@ namespace SSR_Device
     /// A hidden top-level window that raises DeviceNotify for every WM_DEVICECHANGE broadcast,
     /// which Windows sends when a USB device is plugged in or removed.
     /// </summary>
-    class DeviceChangeNotifier : NativeWindow
+    class DeviceChangeNotifier : Form
     {
         public delegate void DeviceNotifyDelegate(Message msg);
         public static event DeviceNotifyDelegate DeviceNotify;
@@ -20,12 +20,12 @@ namespace SSR_Device
         public static void Start()
         {
             mInstance = new DeviceChangeNotifier();
-            mInstance.CreateHandle(new CreateParams { Caption = "DeviceChangeNotifier" });
+            mInstance.CreateHandle();
         }
 
         public static void Stop()
         {
-            mInstance.DestroyHandle();
+            mInstance.Dispose();
         }
 
         protected override void WndProc(ref Message m)

@@ -121,9 +121,8 @@ namespace SSR_Device.Tests
             {
                 Environment.SetEnvironmentVariable("WINUSB_BOARDS", boards);
                 Type notifier = typeof(Main).Assembly.GetType("SSR_Device.DeviceChangeNotifier");
-                var instance = (NativeWindow)notifier.GetField("mInstance", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-                var message = Message.Create(instance.Handle, 0x0219, IntPtr.Zero, IntPtr.Zero);
-                window.Do(() => notifier.GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(instance, new object[] { message }));
+                var instance = (Form)notifier.GetField("mInstance", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+                window.Do(() => notifier.GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(instance, new object[] { Message.Create(instance.Handle, 0x0219, IntPtr.Zero, IntPtr.Zero) }));
             };
             try
             {
