@@ -20,7 +20,8 @@ namespace System.Windows.Forms.DataVisualization.Charting
         public List<Legend> Legends { get; } = new List<Legend>();
         public SeriesCollection Series { get; }
 
-        private static readonly Color[] Colors = { Color.Blue, Color.Red };
+        private static readonly Pen[] LinePens = { Pens.Blue, Pens.Red };
+        private static readonly Brush[] LegendBrushes = { Brushes.Blue, Brushes.Red };
 
         public Chart()
         {
@@ -39,7 +40,7 @@ namespace System.Windows.Forms.DataVisualization.Charting
             Rectangle plot = new Rectangle(60, 30, Width - 80, Height - 60);
             g.DrawRectangle(Pens.Black, plot);
             for (int i = 0; i < Series.Count; i++)
-                g.DrawString(Series[i].LegendText ?? Series[i].Name, Font, new SolidBrush(Colors[i % 2]), plot.Left + 150 * i, 8);
+                g.DrawString(Series[i].LegendText ?? Series[i].Name, Font, LegendBrushes[i % 2], plot.Left + 150 * i, 8);
 
             List<double> all = Series.SelectMany(s => s.Points).ToList();
             if (all.Count == 0 || plot.Width <= 0 || plot.Height <= 0 || ChartAreas.Count == 0)
@@ -58,7 +59,7 @@ namespace System.Windows.Forms.DataVisualization.Charting
                     plot.Left + (float)(plot.Width * x / count),
                     plot.Bottom - (float)(plot.Height * (y - min) / (max - min)))).ToArray();
                 if (line.Length > 1)
-                    g.DrawLines(new Pen(Colors[i % 2]), line);
+                    g.DrawLines(LinePens[i % 2], line);
             }
         }
     }
