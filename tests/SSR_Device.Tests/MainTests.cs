@@ -104,10 +104,11 @@ namespace SSR_Device.Tests
         [Fact]
         public void USB_ConnectLogsVersion_DisconnectLogsIt()
         {
+            int logged = window.Log.Length;
             window.ConnectUSB();
             window.WaitForLog("XMC Board Connected - Version 1.0.2.0.0.7");
             Thread.Sleep(600);
-            Assert.DoesNotContain("Communication failure", window.Log);
+            Assert.DoesNotContain("Communication failure", window.Log.Substring(logged));
             Assert.Equal("Connected", window.Do(() => window.Find<Label>("lbl_connection_state").Text));
             window.DisconnectUSB();
         }
