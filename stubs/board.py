@@ -99,7 +99,7 @@ class Link:
             # Trigger select 0 fires on switching on, 1 on switching off.
             if recorder.status == PREREC and operation in (EFUSE_ON, EFUSE_OFF) and recorder.trigger_select == operation - EFUSE_ON:
                 recorder.record(DATA_AFTER_TRIGGER)
-            self.send(bytes([STATUSMSG]) + ("Received: " + command.hex("-").upper())[:99].encode() + b"\x08")
+            self.send(bytes([STATUSMSG]) + ("Received: " + command.hex("-").upper()).encode() + b"\x08")
 
 
 def serve(port, read_command):

@@ -126,6 +126,9 @@ namespace SSR_Device
                                 tempbuffer[0] = ReceiveBuffer[0];
                                 while (tempbuffer[indexptr - 1] != '\b')
                                 {
+                                    // A message longer than the buffer doubles it.
+                                    if (indexptr == tempbuffer.Length)
+                                        Array.Resize(ref tempbuffer, indexptr * 2);
                                     MySerialPort.Read(tempbuffer, indexptr, 1);
                                     if (tempbuffer[indexptr] == '\b')
                                     {

@@ -264,16 +264,19 @@ namespace SSR_Device
                     // Data = STATUSMSG. As we do not know the length needed, keep receiving data until the end sign (0x08) is transmitted
                     else if(device_data[0] == (byte)USBCMD.STATUSMSG)
                     {
-                        // Fixed 101-byte buffer; bytes after the 0x08 end sign stay zero.
+                        // 101-byte buffer, doubled when a message outgrows it; bytes after the
+                        // 0x08 end sign stay zero.
                         HelpForData = 100;
                         byte[] final_data = new byte[HelpForData + 1];
                         final_data[0] = device_data[0];                      
-                        byte byte_counter = 1;
+                        int byte_counter = 1;
 
                         // End Ending-Signatur 0x08
                         while (device_data[0] != 0x08)
                         {                            
                             WinUSBInterface.InPipe.Read(device_data);
+                            if (byte_counter == final_data.Length)
+                                Array.Resize(ref final_data, byte_counter * 2);
                             final_data[byte_counter] = device_data[0];
                             byte_counter++;
                         }

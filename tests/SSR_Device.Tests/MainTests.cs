@@ -1,9 +1,12 @@
 using System;
+using System.Diagnostics;
 using System.Drawing;
+using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
+using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 using System.Windows.Forms.DataVisualization.Charting;
@@ -156,6 +159,33 @@ namespace SSR_Device.Tests
         }
 
         [Fact]
+        public void Serial_DebugMessageOver100BytesIsLoggedAndReceivingGoesOn()
+        {
+            string board = Path.Combine(Path.GetTempPath(), "ssr-board"), port = Path.Combine(Path.GetTempPath(), "ssr-port");
+            File.Delete(board);
+            File.Delete(port);
+            var link = Process.Start("socat", $"pty,raw,echo=0,link={board} pty,raw,echo=0,link={port}");
+            try
+            {
+                Assert.True(SpinWait.SpinUntil(() => File.Exists(board) && File.Exists(port), 3000));
+                window.ConnectSerial(port);
+                string message = new string('A', 150);
+                using (var stream = new FileStream(board, FileMode.Open, FileAccess.Write))
+                {
+                    byte[] frames = Encoding.ASCII.GetBytes("\x01" + message + "\b\x01next message\b");
+                    stream.Write(frames, 0, frames.Length);
+                }
+                window.WaitForLog(message + "\n");
+                window.WaitForLog("next message\n");
+            }
+            finally
+            {
+                window.Click("btn_com_close");
+                link.Kill();
+            }
+        }
+
+        [Fact]
         public void Commands_GoOutOverTheActiveLink()
         {
             window.ConnectUSB();
@@ -168,11 +198,13 @@ namespace SSR_Device.Tests
                 window.Find<CheckBox>("cb_zc_switch").Checked = true;
                 window.Find<CheckBox>("cb_fwd_cut").Checked = true;
                 window.Find<NumericUpDown>("num_short_pulse").Value = 100;
-                window.Find<TextBox>("tb_send_string").Text = "AB";
+                window.Find<TextBox>("tb_send_string").Text = new string('A', 40);
             });
-            foreach (string button in new[] { "btn_ssr_on", "btn_efuse_off_clear", "btn_periodic_switching", "btn_update_settings", "btn_short_pulse", "btn_toggle_led", "btn_send_string" })
+            // The string's echo is a debug message of over 100 bytes, and the replies after it
+            // still come.
+            foreach (string button in new[] { "btn_send_string", "btn_ssr_on", "btn_efuse_off_clear", "btn_periodic_switching", "btn_update_settings", "btn_short_pulse", "btn_toggle_led" })
                 window.Click(button);
-            foreach (string echo in new[] { "24", "23-36-00", "27-01-03-03-E8-07-D0", "28-05", "23-29-00-64", "03", "41-42" })
+            foreach (string echo in new[] { string.Join("-", Enumerable.Repeat("41", 40)), "24", "23-36-00", "27-01-03-03-E8-07-D0", "28-05", "23-29-00-64", "03" })
                 window.WaitForLog("Received: " + echo + "\n");
             window.DisconnectUSB();
 
