@@ -210,6 +210,7 @@ namespace SSR_Device
                 myFormControl.Log("ERROR: Cannot connect to USB Device", Main.LogType.ERROR);
                 DeviceConnected = false;
                 Connecttimer.Stop();
+                return;
             }
             //Start a task that polls the hid continously
             int delay = 1;
@@ -254,7 +255,8 @@ namespace SSR_Device
                         }
                         catch
                         {
-
+                            // An incomplete frame is dropped; a lost link fails the next read.
+                            continue;
                         }
                         
                         myFormControl.Invoke(myFormControl.DataReceivedDelegate, new object[] { final_data });
@@ -353,7 +355,7 @@ namespace SSR_Device
             try
             {
                 // Only signals the receive task, which exits after its current read returns.
-                cancellationTokenSource.Cancel();
+                cancellationTokenSource?.Cancel();
                 DeviceChangeNotifier.Stop();
             }
             catch
