@@ -273,7 +273,7 @@ namespace SSR_Device
 
         private void btn_gate_leakage_Click(object sender, EventArgs e)
         {
-            XMCDevice.eFuse_GateLeakafeTest();
+            XMCDevice.eFuse_GateLeakageTest();
         }
 
         private void btn_soh_test_Click(object sender, EventArgs e)

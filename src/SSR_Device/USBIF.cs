@@ -649,7 +649,7 @@ namespace SSR_Device
             SendData((byte)USBCMD.EFUSE_SC_PATTERN);
         }
 
-        public void eFuse_GateLeakafeTest()
+        public void eFuse_GateLeakageTest()
         {
             byte[] data = new byte[2];
             data[0] = (byte)USBCMD.EFUSE_GATEWAY;
