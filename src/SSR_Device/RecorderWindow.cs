@@ -189,7 +189,7 @@ namespace SSR_Device
             lbl_triggerstatus.Text = TriggerStatus[status];
 
             //finished
-            if(status == 2)
+            if(status == (byte)RecorderStatus.RECORDER_FINISH)
             {
                 // The timer stops before the readout request so no further status polls are sent
                 // around it. The sleep blocks the UI thread for 50 ms.

@@ -120,7 +120,7 @@ namespace SSR_Device
                                     }
                                 }
                             }
-                            else if (CMDByte == 1)  // ASCII Debug Message
+                            else if (CMDByte == (byte)USBIF.USBCMD.STATUSMSG)  // ASCII Debug Message
                             {
                                 byte[] tempbuffer = new byte[100 + 1];
                                 tempbuffer[0] = ReceiveBuffer[0];
@@ -187,7 +187,7 @@ namespace SSR_Device
         public void CheckVersion()
         {
             byte[] sendArray = new byte[16];
-            sendArray[0] = 2;
+            sendArray[0] = (byte)USBIF.USBCMD.USB_CONNECT;
             if (MySerialPort.IsOpen)
                 MySerialPort.Write(sendArray, 0, 16);
             else
@@ -236,7 +236,7 @@ namespace SSR_Device
         public void ToggleLED()
         {
             byte[] sendArray = new byte[16];
-            sendArray[0] = 0x03;
+            sendArray[0] = (byte)USBIF.USBCMD.TOGGLE_LED;
             if (MySerialPort.IsOpen)
                 MySerialPort.Write(sendArray, 0, 16);
             else
