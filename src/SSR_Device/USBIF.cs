@@ -162,10 +162,10 @@ namespace SSR_Device
         {
             // Only the number of matching devices is compared. Replacing one device with another
             // while the count stays the same raises no change event.
-            int HelpForComparison = DeviceInfo.Length;
+            int PreviousDeviceCount = DeviceInfo.Length;
             DeviceInfo = USBDevice.GetDevices("{40EEA1EB-EF67-4D6A-AB0B-8BB588598704}");
             
-            if(! (HelpForComparison == DeviceInfo.Length))
+            if(! (PreviousDeviceCount == DeviceInfo.Length))
             {
                 myFormControl.Invoke(myFormControl.USBDeviceChangedDelegate);
             }      
@@ -241,17 +241,17 @@ namespace SSR_Device
                         return;
                     }
 
-                    ushort HelpForData = 0;
+                    ushort NumberOfDataBytes = 0;
                     if (USBCmdDataBytes.ContainsKey((USBCMD)device_data[0]))
                     {
-                        HelpForData = USBCmdDataBytes[(USBCMD)device_data[0]];
+                        NumberOfDataBytes = USBCmdDataBytes[(USBCMD)device_data[0]];
                         // The command byte stays at index 0, so the handler gets the whole frame;
                         // e.g. EFUSE_GATEWAY gives 1 + 7 = 8 bytes.
-                        byte[] final_data = new byte[HelpForData + 1];
+                        byte[] final_data = new byte[NumberOfDataBytes + 1];
                         final_data[0] = device_data[0];
                         try
                         {
-                            WinUSBInterface.InPipe.Read(final_data,1,HelpForData);
+                            WinUSBInterface.InPipe.Read(final_data,1,NumberOfDataBytes);
                         }
                         catch
                         {
@@ -268,8 +268,8 @@ namespace SSR_Device
                     {
                         // 101-byte buffer, doubled when a message outgrows it; bytes after the
                         // 0x08 end sign stay zero.
-                        HelpForData = 100;
-                        byte[] final_data = new byte[HelpForData + 1];
+                        NumberOfDataBytes = 100;
+                        byte[] final_data = new byte[NumberOfDataBytes + 1];
                         final_data[0] = device_data[0];                      
                         int byte_counter = 1;
 
