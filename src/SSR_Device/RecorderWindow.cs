@@ -131,7 +131,7 @@ namespace SSR_Device
             RecorderChart.ChartAreas[0].CursorX.Interval = 0;
             RecorderChart.ChartAreas[0].AxisX.ScaleView.Zoomable = true;
             RecorderChart.ChartAreas[0].AxisX.ScrollBar.IsPositionedInside = true;
-            RecorderChart.ChartAreas[0].AxisX.ScrollBar.ButtonStyle = System.Windows.Forms.DataVisualization.Charting.ScrollBarButtonStyles.All; ;
+            RecorderChart.ChartAreas[0].AxisX.ScrollBar.ButtonStyle = System.Windows.Forms.DataVisualization.Charting.ScrollBarButtonStyles.All;
             RecorderChart.ChartAreas[0].AxisX.ScaleView.SmallScrollMinSize = 0;
 
             // set Cursor Y
@@ -140,7 +140,7 @@ namespace SSR_Device
             RecorderChart.ChartAreas[0].CursorY.Interval = 0;
             RecorderChart.ChartAreas[0].AxisY.ScaleView.Zoomable = true;
             RecorderChart.ChartAreas[0].AxisY.ScrollBar.IsPositionedInside = true;
-            RecorderChart.ChartAreas[0].AxisY.ScrollBar.ButtonStyle = System.Windows.Forms.DataVisualization.Charting.ScrollBarButtonStyles.All; ;
+            RecorderChart.ChartAreas[0].AxisY.ScrollBar.ButtonStyle = System.Windows.Forms.DataVisualization.Charting.ScrollBarButtonStyles.All;
             RecorderChart.ChartAreas[0].AxisY.ScaleView.SmallScrollMinSize = 0;
 
             // Setting the index raises SelectedIndexChanged, which fills the legend text. It also

@@ -72,7 +72,7 @@ namespace SSR_Device
 
                 // LongRunning gives the endless loop its own thread instead of holding a pool
                 // thread.
-                Task task1 = Task.Factory.StartNew(() =>
+                Task.Factory.StartNew(() =>
                 {
                     while (true)
                     {

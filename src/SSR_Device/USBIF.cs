@@ -216,7 +216,7 @@ namespace SSR_Device
             int delay = 1;
             cancellationTokenSource = new CancellationTokenSource();
             CancellationToken token = cancellationTokenSource.Token;
-            Task t = Task.Factory.StartNew(() =>
+            Task.Factory.StartNew(() =>
             {
                 //continue polling until cancelled
                 while (true)
