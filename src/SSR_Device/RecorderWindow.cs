@@ -153,7 +153,7 @@ namespace SSR_Device
         {
             // 102.4 ms per prescaler step (512 samples of 0.2 ms); the 1 to 255 range gives
             // 102.4 to 26112 ms and fits the byte casts.
-            tb_rec_time.Text = ((decimal)102.4 * num_recorder_prescaler.Value).ToString("0.#") + " ms";
+            tb_rec_time.Text = (102.4m * num_recorder_prescaler.Value).ToString("0.#") + " ms";
         }
 
         private void cb_ch_sel1_SelectedIndexChanged(object sender, EventArgs e)
